@@ -1,0 +1,6 @@
+public partial class _Default
+{
+    protected global::System.Web.UI.WebControls.Panel pnlLogonText;
+
+    protected global::Talmerex.MelviBex.WebPortal.UserControls.VGWebLogin wucVGWebLogin;
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+public partial class Error : System.Web.UI.Page
+{
+    #region Protected Methods
+
+    /// <summary>
+    /// Handles the Load event of the Page control.
+    /// </summary>
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
+    protected void Page_Load(object sender, EventArgs e)
+    {
+        // Reads static fields shared by the whole application, so the message is the last one
+        // recorded by any request. It is empty if none was recorded.
+        lblError.Text = CommonShared.ErrorMessage;
+    }
+
+    /// <summary>
+    /// Handles the Click event of the lnkClickForDetails control.
+    /// </summary>
+    /// <param name="sender">The source of the event.</param>
+    /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
+    protected void lnkClickForDetails_Click(object sender, EventArgs e)
+    {
+        // The stack trace is shown only after the postback from the link.
+        lblMoreDetails.Text = CommonShared.ErrorStackTrace;
+    }
+
+    #endregion
+}
