@@ -8,9 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using VGEntity;
-using Talmerex.MelviBex.Security.Authentication;
 using System.Security.Principal;
-using Talmerex.MelviBex.Security.Authorization;
 using VGLibrary;
 
 

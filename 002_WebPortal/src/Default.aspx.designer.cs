@@ -2,5 +2,5 @@ public partial class _Default
 {
     protected global::System.Web.UI.WebControls.Panel pnlLogonText;
 
-    protected global::Talmerex.MelviBex.WebPortal.UserControls.VGWebLogin wucVGWebLogin;
+    protected global::Talmerex.VisualGuard.WebPortal.UserControls.VGWebLogin wucVGWebLogin;
 }

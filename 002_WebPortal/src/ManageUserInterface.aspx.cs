@@ -529,7 +529,7 @@ public class Admin_ManageUserInterface : BasePage, iPage
         }
         catch (Exception ex)
         {
-            ShowMessage(MessageStatus.Failure, ex.Message);
+            ShowMessage(MessageStatus.Error, ex.Message);
         }
     }
 
@@ -542,12 +542,12 @@ public class Admin_ManageUserInterface : BasePage, iPage
     {
         switch (status)
         {
-            case MessageStatus.Failure:
+            case MessageStatus.Error:
                 mvStatusMessage.SetActiveView(errorView);
                 lblErrorMessage.Text = message;
                 break;
 
-            case VGEntity.MessageStatus.Successful:
+            case VGEntity.MessageStatus.Success:
                 mvStatusMessage.SetActiveView(successView);
                 lblSuccessMessage.Text = message;
                 break;

@@ -49,7 +49,7 @@ public partial class SiteMaster : System.Web.UI.MasterPage
 
         // With no user-interface record, the logo and style sheet from the markup stay as they
         // are.
-        Talmerex.MelviBex.Security.Membership.VGWebUserInterface objUserInterface = WebPortalAdmin.GetCustomUserInterface(CommonShared.GetWebPortalUserInterfaceId());
+        Talmerex.VisualGuard.Security.Membership.VGWebUserInterface objUserInterface = WebPortalAdmin.GetCustomUserInterface(CommonShared.GetWebPortalUserInterfaceId());
         if (objUserInterface != null)
         {
             if (objUserInterface.IsActive)
