@@ -10,6 +10,7 @@ using VGLibrary;
 using System.Threading;
 using VGEntity;
 using Talmerex.VisualGuard.Security.Membership;
+using Talmerex.VisualGuard.Security.AuthenticationModule;
 using System.Linq;
 using System.Web.UI;
 using System.Web;
@@ -282,6 +283,41 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
     /// <param name="e">An EventArgs that contains the event data.</param>
     protected void btnOK_Click(object sender, EventArgs e)
     {
+        string message = null;
+        string cssClass = ConstantContainer.ERROR_CSS;
+        try
+        {
+            // The account is the one whose sign-in asked for the change: its name and mode are
+            // kept in view state by btnLogin_Click or btnUserLogons_Click.
+            VGICredential credential = new VGUserNameCredential(UserName, (VGAuthenticationMode)Enum.Parse(typeof(VGAuthenticationMode), AuthenticationMode));
+            VGPasswordModificationState passwordModificationStatus = MembershipManagement.ChangePassword(credential, txtOldPassword.Text.Trim(), txtNewPassword.Text.Trim(), txtConfirmation.Text.Trim());
+
+            if (passwordModificationStatus.Status == VGPasswordModificationStatus.Succeed)
+            {
+                message = string.Format(Resources.ControlResource.PasswordChangedSuccessfullyMessage, "javascript:location.reload(true);");
+                cssClass = ConstantContainer.SUCCESS_CSS;
+            }
+            else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.OldPasswordIncorrect) == VGPasswordModificationStatus.OldPasswordIncorrect)
+            {
+                message = Resources.ControlResource.VerifyOldPassword;
+            }
+            else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.PolicyNotSatisfied) == VGPasswordModificationStatus.PolicyNotSatisfied)
+            {
+                message = Resources.ControlResource.ChangePasswordPolicyValidation;
+            }
+            else
+            {
+                message = "Some error has occured. Please try again.";
+            }
+        }
+        catch (Exception ex)
+        {
+            message = ex.Message;
+        }
+        lblMessage.Text = message;
+        lblMessage.Visible = true;
+        pnlMessage.Visible = true;
+        pnlMessage.CssClass = cssClass;
     }
     /// <summary>
     /// Event fires when the selected Item is changed.

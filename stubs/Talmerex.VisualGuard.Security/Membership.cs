@@ -131,7 +131,7 @@ namespace Talmerex.VisualGuard.Security.Membership
 
         public VGPasswordModificationState ChangePassword(VGICredential credential, string oldPassword, string newPassword, string confirmPassword)
         {
-            return ChangePassword(u => credential != null && u.IsWindowsAccount && string.Equals(u.UserName, credential.UserName, StringComparison.OrdinalIgnoreCase), oldPassword, newPassword, confirmPassword);
+            return ChangePassword(u => credential != null && u.IsWindowsAccount == (credential.AuthenticationMode == VGAuthenticationMode.Windows) && string.Equals(u.UserName, credential.UserName, StringComparison.OrdinalIgnoreCase), oldPassword, newPassword, confirmPassword);
         }
 
         private VGPasswordModificationState ChangePassword(Predicate<VGMembershipUser> match, string oldPassword, string newPassword, string confirmPassword)

@@ -315,18 +315,23 @@ namespace Talmerex.VisualGuard.Security.AuthenticationModule
     public interface VGICredential
     {
         string UserName { get; }
+
+        VGAuthenticationMode AuthenticationMode { get; }
     }
 
-    /// <summary>The name of the account that signed in, kept in view state.</summary>
+    /// <summary>The name of an account and the way it signs in, kept in view state.</summary>
     [Serializable]
     public class VGUserNameCredential : VGICredential
     {
-        public VGUserNameCredential(string userName)
+        public VGUserNameCredential(string userName, VGAuthenticationMode authenticationMode)
         {
             UserName = userName;
+            AuthenticationMode = authenticationMode;
         }
 
         public string UserName { get; private set; }
+
+        public VGAuthenticationMode AuthenticationMode { get; private set; }
     }
 }
 

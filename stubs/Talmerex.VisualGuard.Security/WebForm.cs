@@ -173,7 +173,7 @@ namespace Talmerex.VisualGuard.Security.WebForm
             VGAuthenticationState state = VGSecurityManager.Runtime.Authenticate(userName, txtPassword.Text, mode);
             ViewState["Mode"] = mode;
             ViewState["UserId"] = state.UserId;
-            ViewState["Credential"] = new VGUserNameCredential(userName);
+            ViewState["Credential"] = new VGUserNameCredential(userName, mode);
             if (state.IsFailed)
             {
                 if (OnAuthenticateFailure != null)

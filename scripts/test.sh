@@ -1,0 +1,9 @@
+#!/bin/bash
+# Builds every part and runs the tests under Mono: scripts/test.sh [xunit.console options]
+set -e
+cd "$(dirname "$0")/.."
+dotnet build 002_WebPortal/WebPortal.csproj
+dotnet build tests/Security.Tests.csproj
+for project in examples/*/*.csproj; do dotnet build "$project"; done
+export MONO_IOMAP=all
+mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Security.Tests.dll "$@"
