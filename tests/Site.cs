@@ -1,0 +1,175 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Security.Tests
+{
+    /// <summary>Starts the portal (scripts/site.sh) on a free loopback port with its own repository copy.</summary>
+    public class SiteFixture : IDisposable
+    {
+        private readonly int mPort;
+
+        public SiteFixture()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            mPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            Repository = TestRepository.Fresh();
+            BaseUrl = "http://127.0.0.1:" + mPort + "/";
+            Run("start");
+        }
+
+        public static string Root { get; } = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+
+        public string BaseUrl { get; private set; }
+
+        public string Repository { get; private set; }
+
+        public Browser NewBrowser()
+        {
+            return new Browser(BaseUrl);
+        }
+
+        public void Dispose()
+        {
+            Run("stop");
+        }
+
+        private void Run(string command)
+        {
+            ProcessStartInfo info = new ProcessStartInfo("bash", "scripts/site.sh " + command) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            info.EnvironmentVariables["PORT"] = mPort.ToString();
+            info.EnvironmentVariables["VG_REPOSITORY"] = Repository;
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                if (process.ExitCode != 0)
+                {
+                    throw new InvalidOperationException("scripts/site.sh " + command + " failed: " + output);
+                }
+            }
+        }
+    }
+
+    [CollectionDefinition("Site")]
+    public class SiteCollection : ICollectionFixture<SiteFixture>
+    {
+    }
+
+    /// <summary>A small browser: gets pages, posts their forms back with the hidden fields, keeps cookies.</summary>
+    public class Browser
+    {
+        private readonly HttpClient mClient;
+
+        public Browser(string baseUrl)
+        {
+            Cookies = new CookieContainer();
+            mClient = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = new Uri(baseUrl) };
+        }
+
+        public CookieContainer Cookies { get; private set; }
+
+        public string Html { get; private set; }
+
+        public Uri Url { get; private set; }
+
+        public string Get(string path, string acceptLanguage = null)
+        {
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, path);
+            if (acceptLanguage != null)
+            {
+                request.Headers.Add("Accept-Language", acceptLanguage);
+            }
+            return Send(request);
+        }
+
+        /// <summary>
+        /// Posts the page's form back: its hidden fields, then the given fields, each named by its
+        /// control ID (the full name is found in the page). A link button is named as "@ID".
+        /// </summary>
+        public string Post(params string[] idsAndValues)
+        {
+            return Post(null, idsAndValues);
+        }
+
+        public string Post(Tuple<string, string, byte[]> file, params string[] idsAndValues)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(Html, "<input[^>]*type=\"hidden\"[^>]*>"))
+            {
+                fields[Attribute(input.Value, "name")] = WebUtility.HtmlDecode(Attribute(input.Value, "value") ?? string.Empty);
+            }
+            for (int i = 0; i < idsAndValues.Length; i += 2)
+            {
+                if (idsAndValues[i].StartsWith("@"))
+                {
+                    fields["__EVENTTARGET"] = Name(idsAndValues[i].Substring(1));
+                }
+                else
+                {
+                    fields[Name(idsAndValues[i])] = idsAndValues[i + 1];
+                }
+            }
+            HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Url);
+            if (file == null)
+            {
+                request.Content = new FormUrlEncodedContent(fields);
+            }
+            else
+            {
+                MultipartFormDataContent content = new MultipartFormDataContent();
+                foreach (KeyValuePair<string, string> field in fields)
+                {
+                    content.Add(new StringContent(field.Value), field.Key);
+                }
+                content.Add(new ByteArrayContent(file.Item3), Name(file.Item1), file.Item2);
+                request.Content = content;
+            }
+            return Send(request);
+        }
+
+        /// <summary>The full form name of a control, from its ID.</summary>
+        public string Name(string id)
+        {
+            Match match = Regex.Match(Html, "(?:name=\"|__doPostBack\\(&#39;|__doPostBack\\(')([^\"'&]*[$]" + Regex.Escape(id) + ")[\"'&]");
+            Assert.True(match.Success, "no control " + id + " in " + Url);
+            return match.Groups[1].Value;
+        }
+
+        public string Cookie(string name)
+        {
+            Cookie cookie = Cookies.GetCookies(mClient.BaseAddress).Cast<Cookie>().FirstOrDefault(c => c.Name == name);
+            return cookie == null ? null : cookie.Value;
+        }
+
+        /// <summary>The text of the element with the given ID suffix, tags removed.</summary>
+        public string Text(string id)
+        {
+            Match match = Regex.Match(Html, "id=\"[^\"]*" + Regex.Escape(id) + "\"[^>]*>(.*?)</", RegexOptions.Singleline);
+            return match.Success ? WebUtility.HtmlDecode(Regex.Replace(match.Groups[1].Value, "<[^>]*>", string.Empty)).Trim() : null;
+        }
+
+        private static string Attribute(string tag, string name)
+        {
+            Match match = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+            return match.Success ? match.Groups[1].Value : null;
+        }
+
+        private string Send(HttpRequestMessage request)
+        {
+            HttpResponseMessage response = mClient.SendAsync(request).Result;
+            Url = response.RequestMessage.RequestUri;
+            Html = response.Content.ReadAsStringAsync().Result;
+            return Html;
+        }
+    }
+}
