@@ -116,7 +116,7 @@ namespace Security.Tests
                 }
                 else
                 {
-                    fields[Name(idsAndValues[i])] = idsAndValues[i + 1];
+                    fields[idsAndValues[i].StartsWith("__") ? idsAndValues[i] : Name(idsAndValues[i])] = idsAndValues[i + 1];
                 }
             }
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Url);
@@ -135,6 +135,12 @@ namespace Security.Tests
                 request.Content = content;
             }
             return Send(request);
+        }
+
+        /// <summary>A text of ControlResource.resx, as the site shows it.</summary>
+        public static string Resource(string key)
+        {
+            return System.Xml.Linq.XDocument.Load(Path.Combine(SiteFixture.Root, "002_WebPortal/src/App_GlobalResources/ControlResource.resx")).Root.Elements("data").First(d => (string)d.Attribute("name") == key).Element("value").Value;
         }
 
         /// <summary>The full form name of a control, from its ID.</summary>
