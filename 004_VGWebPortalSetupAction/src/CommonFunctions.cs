@@ -9,7 +9,6 @@ using Talmerex.VisualGuard.Security.Configuration;
 using Talmerex.VisualGuard.Security.Database;
 using Talmerex.VisualGuard.Security.EntLib.Configuration;
 using Talmerex.VisualGuard.Security.Repository.Configuration;
-using Talmerex.VisualGuard.Security.SQLServer.Configuration;
 using Microsoft.Win32;
 
 namespace VGWebPortalSetupAction
