@@ -1,0 +1,4 @@
+<%@ Control Language="C#" Inherits="VisualGuard_Settings_UserControls_wucColorPicker" %>
+<asp:Literal ID="ltrColorPicker" runat="server" />
+<div id="colorPalette" style="display:none"><i class="NotSelected" style="background:#1d5987" onclick="setColor('#1d5987')"></i><i class="NotSelected" style="background:#ffffff" onclick="setColor('#ffffff')"></i><i class="NotSelected" style="background:#333333" onclick="setColor('#333333')"></i><i class="NotSelected" style="background:#cc0000" onclick="setColor('#cc0000')"></i><i class="NotSelected" style="background:#008800" onclick="setColor('#008800')"></i><i class="NotSelected" style="background:#ff9900" onclick="setColor('#ff9900')"></i>
+<asp:LinkButton ID="lnkCloseColorPallate" runat="server" Text="Close" OnClientClick="return closePalette();" /></div>
