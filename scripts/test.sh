@@ -3,6 +3,7 @@
 set -e
 cd "$(dirname "$0")/.."
 dotnet build 002_WebPortal/WebPortal.csproj
+scripts/site.sh fetch_jquery
 dotnet build tests/Security.Tests.csproj
 for project in examples/*/*.csproj; do dotnet build "$project"; done
 export MONO_IOMAP=all

@@ -56,7 +56,7 @@ namespace Security.Tests
         {
             Tuple<bool, bool, bool, int, string, string> stored = WebPortalAdmin.GetUserLogonSettings(WebPortalId);
             Browser browser = Open("Default.aspx");
-            Assert.Equal(stored.Item6, Regex.Match(browser.Html, "id=\"[^\"]*txtName\"[^>]*value=\"([^\"]*)\"|value=\"([^\"]*)\"[^>]*id=\"[^\"]*txtName\"").Groups[1].Value);
+            Assert.Equal(stored.Item6, Regex.Match(browser.Html, "id=\"[^\"]*txtName\"[^>]*value=\"([^\"]*)\"|value=\"([^\"]*)\"[^>]*id=\"[^\"]*txtName\"").Result("$1$2"));
 
             browser.Post("chkLoginInformation", "on", "chkMultipleIdentity", "on", "ddlNumberOfDays", "12", "txtName", "Portal X", "txtURL", "http://x.test/", "btnApply", "Apply");
             Assert.Equal(Browser.Resource("ManageUserLogonSuccess"), browser.Text("lblMessage"));

@@ -70,13 +70,13 @@ namespace Security.Tests
     {
         private readonly HttpClient mClient;
 
+        // Cookies are kept here, not in a CookieContainer, which splits a value at its commas.
+        private readonly Dictionary<string, string> mCookies = new Dictionary<string, string>();
+
         public Browser(string baseUrl)
         {
-            Cookies = new CookieContainer();
-            mClient = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = new Uri(baseUrl) };
+            mClient = new HttpClient(new HttpClientHandler { UseCookies = false, AllowAutoRedirect = false }) { BaseAddress = new Uri(baseUrl) };
         }
-
-        public CookieContainer Cookies { get; private set; }
 
         public string Html { get; private set; }
 
@@ -94,7 +94,8 @@ namespace Security.Tests
 
         /// <summary>
         /// Posts the page's form back: its hidden fields, then the given fields, each named by its
-        /// control ID (the full name is found in the page). A link button is named as "@ID".
+        /// control ID (the full name is found in the page) or by its full name. A link button is
+        /// named as "@ID".
         /// </summary>
         public string Post(params string[] idsAndValues)
         {
@@ -116,7 +117,7 @@ namespace Security.Tests
                 }
                 else
                 {
-                    fields[idsAndValues[i].StartsWith("__") ? idsAndValues[i] : Name(idsAndValues[i])] = idsAndValues[i + 1];
+                    fields[idsAndValues[i].StartsWith("__") || idsAndValues[i].Contains("$") ? idsAndValues[i] : Name(idsAndValues[i])] = idsAndValues[i + 1];
                 }
             }
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, Url);
@@ -153,8 +154,8 @@ namespace Security.Tests
 
         public string Cookie(string name)
         {
-            Cookie cookie = Cookies.GetCookies(mClient.BaseAddress).Cast<Cookie>().FirstOrDefault(c => c.Name == name);
-            return cookie == null ? null : cookie.Value;
+            string value;
+            return mCookies.TryGetValue(name, out value) ? value : null;
         }
 
         /// <summary>The text of the element with the given ID suffix, tags removed.</summary>
@@ -172,10 +173,30 @@ namespace Security.Tests
 
         private string Send(HttpRequestMessage request)
         {
-            HttpResponseMessage response = mClient.SendAsync(request).Result;
-            Url = response.RequestMessage.RequestUri;
-            Html = response.Content.ReadAsStringAsync().Result;
-            return Html;
+            for (int redirects = 0; ; redirects++)
+            {
+                request.Headers.Add("Cookie", string.Join("; ", mCookies.Select(c => c.Key + "=" + c.Value)));
+                HttpResponseMessage response = mClient.SendAsync(request).Result;
+                IEnumerable<string> setCookies;
+                foreach (string setCookie in response.Headers.TryGetValues("Set-Cookie", out setCookies) ? setCookies : new string[0])
+                {
+                    string[] parts = setCookie.Split(';');
+                    int equals = parts[0].IndexOf('=');
+                    Match expires = Regex.Match(setCookie, "expires=([^;]*)", RegexOptions.IgnoreCase);
+                    mCookies.Remove(parts[0].Substring(0, equals));
+                    if (!expires.Success || DateTime.Parse(expires.Groups[1].Value) > DateTime.Now)
+                    {
+                        mCookies[parts[0].Substring(0, equals)] = parts[0].Substring(equals + 1);
+                    }
+                }
+                Url = request.RequestUri.IsAbsoluteUri ? request.RequestUri : new Uri(mClient.BaseAddress, request.RequestUri);
+                if (response.Headers.Location == null || redirects == 10)
+                {
+                    Html = response.Content.ReadAsStringAsync().Result;
+                    return Html;
+                }
+                request = new HttpRequestMessage(HttpMethod.Get, new Uri(Url, response.Headers.Location));
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
 using System.Text.RegularExpressions;
 using VGLibrary;
 using Xunit;
@@ -21,6 +20,10 @@ namespace Security.Tests
         private static Browser SignIn(Browser browser, string userName, string mode = "1", bool remember = false, string password = TestRepository.Password)
         {
             browser.Get("AccessDenied.aspx");
+            if (!browser.Html.Contains("txtUsername"))
+            {
+                browser.Post("@lnkDifferentUserLogon");
+            }
             List<string> fields = new List<string> { "ddlAuthentication", mode, "txtUsername", userName, "txtPassword", password, "btnLogin", "Login" };
             if (remember)
             {
@@ -28,11 +31,6 @@ namespace Security.Tests
             }
             browser.Post(fields.ToArray());
             return browser;
-        }
-
-        private static string SavedLogons(Browser browser)
-        {
-            return WebUtility.UrlDecode(browser.Cookie("userlogons"));
         }
 
         [Fact]
@@ -86,7 +84,7 @@ namespace Security.Tests
             SignIn(browser, "mary", remember: true).Post("@lnkLogOut");
             SignIn(browser, "jdoe", remember: true).Post("@lnkLogOut");
 
-            Assert.Equal("vg#jdoe|jdoe|1|,vg#mary|mary|1|", SavedLogons(browser));
+            Assert.Equal("vg#jdoe|jdoe|1|,vg#mary|mary|1|", browser.Cookie("userlogons"));
             browser.Get("AccessDenied.aspx");
             Assert.Equal(2, Regex.Matches(browser.Html, "visualguarduser login-hover-icon").Count);
             browser.Post("@lnkDifferentUserLogon");
@@ -108,7 +106,7 @@ namespace Security.Tests
                 browser.Post("@lnkLogOut");
                 SignIn(browser, "mary", remember: true);
 
-                Assert.Equal("vg#mary|mary|1|", SavedLogons(browser));
+                Assert.Equal("vg#mary|mary|1|", browser.Cookie("userlogons"));
             }
             finally
             {

@@ -60,15 +60,15 @@ public class ConstantContainer
     public static string WebPortalUserInterfaceId = "WPUIID";
 
     /// <summary>
-    /// Joined to file names by concatenation, for example "~\\Styles\\" + "ClientCSS.css".
+    /// Joined to file names by concatenation, for example "~/Styles/" + "ClientCSS.css".
     /// </summary>
-    public static string CSSPATH = "~\\Styles\\";
+    public static string CSSPATH = "~/Styles/";
 
     public static string CSSDEFAULTFILE = "Site.css";
 
     public static string CLIENTCSS = "ClientCSS.css";
 
-    public static string LOGOPATH = "~\\App_Themes\\NovaTheme\\Images\\";
+    public static string LOGOPATH = "~/App_Themes/NovaTheme/Images/";
     public static string DEFAULTLOGO = "company_logo.gif";
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the security runtime's web part: the HTTP module, forms sign-in, the app id
 // encoding and the login form control.
 using System;
+using System.Security.Principal;
 using System.Text;
 using System.Web;
 using System.Web.Security;
@@ -31,7 +32,8 @@ namespace Talmerex.VisualGuard.Security.WebForm
             application.PostAuthenticateRequest += (sender, e) =>
             {
                 FormsIdentity identity = application.Context.User == null ? null : application.Context.User.Identity as FormsIdentity;
-                if (identity != null && identity.IsAuthenticated)
+                // Read through IIdentity: Mono's FormsIdentity is no ClaimsIdentity.
+                if (identity != null && ((IIdentity)identity).IsAuthenticated)
                 {
                     VGSecurityManager.SetPrincipal(new VGPrincipal(identity.Ticket.Name, new VGToken(identity.Ticket.UserData)));
                 }
