@@ -65,7 +65,9 @@ namespace Security.Tests
             browser.Post("chkLoginInformation", "on", "chkMultipleIdentity", "on", "ddlNumberOfDays", "12", "txtName", "Changed", "txtURL", "http://x.test/", "btnReset", "Reset");
             Assert.Contains("value=\"Portal X\"", browser.Html);
             Assert.Matches("<option selected=\"selected\" value=\"12\"", browser.Html);
-            Assert.Contains("controltovalidate", browser.Html.ToLowerInvariant());
+            Assert.Matches("rfvName.controltovalidate = \"[^\"]*txtName\"", browser.Html);
+            Assert.Matches("rfvURL.controltovalidate = \"[^\"]*txtURL\"", browser.Html);
+            Assert.Matches("revURL.controltovalidate = \"[^\"]*txtURL\"", browser.Html);
             WebPortalAdmin.UpdateUserLogonSettings(Tuple.Create(WebPortalId, stored.Item1, stored.Item2, stored.Item3, stored.Item4, stored.Item5, stored.Item6));
         }
 

@@ -1,4 +1,4 @@
-<%@ Page Language="C#" MasterPageFile="~/AdminMaster.Master" Inherits="Admin_Default" ClientTarget="uplevel" %>
+<%@ Page Language="C#" MasterPageFile="~/AdminMaster.Master" Inherits="Admin_Default" %>
 <asp:Content ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
 <asp:UpdatePanel ID="uplWebPortal" runat="server"><ContentTemplate>
 <asp:ValidationSummary ID="vsmSummary" runat="server" CssClass="error-box" />
