@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.IO;
 using Xunit;
 
 namespace Security.Tests
@@ -7,23 +5,12 @@ namespace Security.Tests
     /// <summary>The library example (L1) run as its README says.</summary>
     public class ExampleTests
     {
-        public static string RunExample(string name, string arguments = "")
-        {
-            string program = Path.Combine(SiteFixture.Root, "examples", name, "bin/Debug/net48", name + ".exe");
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + program + "\" " + arguments) { UseShellExecute = false, RedirectStandardOutput = true };
-            using (Process process = Process.Start(info))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                Assert.True(process.ExitCode == 0, output);
-                return output;
-            }
-        }
-
         [Fact]
         public void VGLibraryExample_PrintsTheCallsForTheSignedInAccount()
         {
-            string output = RunExample("VGLibraryExample", "mary");
+            string output = SiteFixture.Run("mono", "examples/VGLibraryExample/bin/Debug/net48/VGLibraryExample.exe mary");
+
+            Assert.EndsWith("exit 0", output);
 
             Assert.Contains("GetLoggedInUserId: vg_mary", output);
             Assert.Contains("IsRequiredToChangePasswordAtFirstLogon: False", output);

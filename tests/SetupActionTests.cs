@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using VGWebPortalSetupAction;
 using Xunit;
@@ -12,16 +9,11 @@ namespace Security.Tests
     /// <summary>Starts the private slapd of scripts/ldap.sh on a free loopback port.</summary>
     public class LdapFixture : IDisposable
     {
-        public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
-        public readonly string Port;
+        public readonly string Port = SiteFixture.FreePort().ToString();
 
         public LdapFixture()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            Port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
-            listener.Stop();
-            Assert.Contains("exit 0", Run("sh", "scripts/ldap.sh start"));
+            Assert.EndsWith("exit 0", Run("sh", "scripts/ldap.sh start"));
         }
 
         public string Server => "127.0.0.1:" + Port + "/dc=example,dc=test";
@@ -29,14 +21,7 @@ namespace Security.Tests
         // Runs a program in the repository root with LDAP_PORT set; returns its output and exit code.
         public string Run(string program, string arguments)
         {
-            ProcessStartInfo info = new ProcessStartInfo(program, arguments) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            info.EnvironmentVariables["LDAP_PORT"] = Port;
-            using (Process process = Process.Start(info))
-            {
-                string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                return output + "exit " + process.ExitCode;
-            }
+            return SiteFixture.Run(program, arguments, "LDAP_PORT", Port);
         }
 
         public void Dispose() => Run("sh", "scripts/ldap.sh stop");
@@ -54,7 +39,7 @@ namespace Security.Tests
         {
             string output = ldap.Run("mono", "examples/SetupAction/bin/Debug/net48/SetupAction.exe");
 
-            Assert.Contains("Resolved: " + Path.Combine(LdapFixture.Root, "examples/SetupAction/bin/Debug/net48/TargetDir/VGEntity.dll"), output);
+            Assert.Contains("Resolved: " + Path.Combine(SiteFixture.Root, "examples/SetupAction/bin/Debug/net48/TargetDir/VGEntity.dll"), output);
             Assert.Contains("ReadRegistry: /opt/webportal\nAfter DeleteRegistry: null\n", output);
             Assert.Contains("CheckNullForString: [] [42]\nCheckNullForString(czNjcmV0, true): s3cret\n", output);
             Assert.Contains("DomainSettings: x y z\n", output);

@@ -18,10 +18,7 @@ namespace Security.Tests
 
         public SiteFixture()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            mPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            mPort = FreePort();
             Repository = TestRepository.Fresh();
             BaseUrl = "http://127.0.0.1:" + mPort + "/";
             Run("start");
@@ -43,20 +40,35 @@ namespace Security.Tests
             Run("stop");
         }
 
-        private void Run(string command)
+        public static int FreePort()
         {
-            ProcessStartInfo info = new ProcessStartInfo("bash", "scripts/site.sh " + command) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-            info.EnvironmentVariables["PORT"] = mPort.ToString();
-            info.EnvironmentVariables["VG_REPOSITORY"] = Repository;
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>Runs a program in the repository's root; returns its output, ending in "exit N".</summary>
+        public static string Run(string program, string arguments, params string[] variablesAndValues)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(program, arguments) { WorkingDirectory = Root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            for (int i = 0; i < variablesAndValues.Length; i += 2)
+            {
+                info.EnvironmentVariables[variablesAndValues[i]] = variablesAndValues[i + 1];
+            }
             using (Process process = Process.Start(info))
             {
                 string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
                 process.WaitForExit();
-                if (process.ExitCode != 0)
-                {
-                    throw new InvalidOperationException("scripts/site.sh " + command + " failed: " + output);
-                }
+                return output + "exit " + process.ExitCode;
             }
+        }
+
+        private void Run(string command)
+        {
+            string output = Run("bash", "scripts/site.sh " + command, "PORT", mPort.ToString(), "VG_REPOSITORY", Repository);
+            Assert.True(output.EndsWith("exit 0"), output);
         }
     }
 
