@@ -8,14 +8,8 @@ namespace AjaxControlToolkit
     {
         public string TargetControlID { get; set; }
 
-        public int VerticalOffset { get; set; }
-
-        public int HorizontalOffset { get; set; }
-
         public string VerticalSide { get; set; }
 
         public string HorizontalSide { get; set; }
-
-        public float ScrollEffectDuration { get; set; }
     }
 }

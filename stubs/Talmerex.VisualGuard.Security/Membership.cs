@@ -208,9 +208,10 @@ namespace Talmerex.VisualGuard.Security.Membership
             VGRepositoryFile.Write(r => r.WebUserInterfaces[r.WebUserInterfaces.FindIndex(u => u.Id == userInterface.Id)] = userInterface);
         }
 
+        /// <summary>Adds an inactive interface with the default logo.</summary>
         public VGWebUserInterface Create(VGUserInterfaceType type)
         {
-            VGWebUserInterface userInterface = new VGWebUserInterface { Id = Guid.NewGuid(), IsActive = type == VGUserInterfaceType.Custom, ImageExt = "png", Image = DefaultLogoWebPortal };
+            VGWebUserInterface userInterface = new VGWebUserInterface { Id = Guid.NewGuid(), ImageExt = "png", Image = DefaultLogoWebPortal };
             VGRepositoryFile.Write(r => r.WebUserInterfaces.Add(userInterface));
             return userInterface;
         }

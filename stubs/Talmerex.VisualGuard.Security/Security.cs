@@ -339,8 +339,7 @@ namespace Talmerex.VisualGuard.Security.UserInterface
 {
     public enum VGUserInterfaceType
     {
-        Default,
-        Custom
+        Default
     }
 }
 
