@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Talmerex.VisualGuard.Security;
+using Talmerex.VisualGuard.Security.Membership;
 using VGLibrary;
 
 /// <summary>
@@ -28,12 +29,14 @@ public static class Program
         string userId = MembershipManagement.GetLoggedInUserId();
         Console.WriteLine("GetLoggedInUserId: " + userId);
         Console.WriteLine("IsRequiredToChangePasswordAtFirstLogon: " + MembershipManagement.IsRequiredToChangePasswordAtFirstLogon(userId));
-        Console.WriteLine("GetUserProperties: {0} ({1} {2})", MembershipManagement.GetUserProperties(userId).UserName, MembershipManagement.GetUserProperties(userId).FirstName, MembershipManagement.GetUserProperties(userId).LastName);
+        VGMembershipUser user = MembershipManagement.GetUserProperties(userId);
+        Console.WriteLine("GetUserProperties: {0} ({1} {2})", user.UserName, user.FirstName, user.LastName);
         Console.WriteLine("TokenManagement.GetToken: " + TokenManagement.GetToken());
 
         WebPortalAdmin.InsertCustomUserInterface();
         Guid added = new Guid(XDocument.Load(repository).Descendants("WebUserInterface").Last().Element("Id").Value);
-        Console.WriteLine("InsertCustomUserInterface added {0}: active {1}, logo {2}x{3}", added, WebPortalAdmin.GetCustomUserInterface(added).IsActive, WebPortalAdmin.GetCustomUserInterface(added).Image.Width, WebPortalAdmin.GetCustomUserInterface(added).Image.Height);
+        VGWebUserInterface userInterface = WebPortalAdmin.GetCustomUserInterface(added);
+        Console.WriteLine("InsertCustomUserInterface added {0}: active {1}, logo {2}x{3}", added, userInterface.IsActive, userInterface.Image.Width, userInterface.Image.Height);
         File.Delete(repository);
         return 0;
     }

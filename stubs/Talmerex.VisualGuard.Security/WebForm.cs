@@ -145,9 +145,10 @@ namespace Talmerex.VisualGuard.Security.WebForm
         {
             Controls.Clear();
             ddlAuthenticationMode = new DropDownList { ID = "ddlAuthenticationMode" };
+            VGAuthenticationMode supported = VGSecurityManager.Runtime.SupportedAuthenticationModes;
             foreach (VGAuthenticationMode mode in new[] { VGAuthenticationMode.VisualGuard, VGAuthenticationMode.Windows })
             {
-                if ((VGSecurityManager.Runtime.SupportedAuthenticationModes & mode) == mode)
+                if ((supported & mode) == mode)
                 {
                     ddlAuthenticationMode.Items.Add(new ListItem(mode.ToString(), ((int)mode).ToString()));
                 }
