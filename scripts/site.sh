@@ -59,7 +59,7 @@ http {
 CONF
     # Each site gets its own temp dir (Mono keeps the pages it compiles there and clears it on
     # start) and runs in its run dir, where relative paths of the code land.
-    export MONO_IOMAP=all VG_REPOSITORY TMPDIR=$RUN/tmp
+    export VG_REPOSITORY TMPDIR=$RUN/tmp
     cd "$RUN"
     setsid fastcgi-mono-server4 /applications=/:"$SITE" /socket=unix:"$RUN/fcgi.sock" \
         </dev/null >"$RUN/fastcgi.log" 2>&1 &

@@ -6,5 +6,4 @@ dotnet build 002_WebPortal/WebPortal.csproj
 scripts/site.sh fetch_jquery
 dotnet build tests/Security.Tests.csproj
 for project in examples/*/*.csproj; do dotnet build "$project"; done
-export MONO_IOMAP=all
 mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Security.Tests.dll "$@"

@@ -68,7 +68,7 @@ public partial class SiteMaster : System.Web.UI.MasterPage
                    CommonShared.SaveCustomLogo(objUserInterface.Image, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
                }
 
-                // An extension of "png" gives "~\App_Themes\NovaTheme\Images\ClientLogo.png".
+                // An extension of "png" gives "~/App_Themes/NovaTheme/Images/ClientLogo.png".
                 imgLogo.ImageUrl = Path.Combine(ConstantContainer.LOGOPATH, ConstantContainer.CLIENTLOGO + "." + objUserInterface.ImageExt);
                 imgLogo.ToolTip = objUserInterface.CompanyName;
                 // The URL is encoded for the script string. Returning false stops the image button
