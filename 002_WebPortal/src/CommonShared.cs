@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Web;
 using System.Web.Configuration;
 using VGEntity;
+using Talmerex.VisualGuard.Security;
 using System.Web.Security;
 using System.Security.Principal;
 using System.Globalization;
@@ -464,6 +465,36 @@ public  class CommonShared
         // Returns null when the key is missing or the value is not a string.
         return HttpContext.GetGlobalResourceObject("ControlResource", key) as string;
     } 
+    /// <summary>
+    /// Gets the message for the result of a password change.
+    /// </summary>
+    /// <param name="passwordModificationStatus">The result of the password change.</param>
+    /// <param name="message">The message to show.</param>
+    /// <returns>Success when the password is changed; otherwise Error.</returns>
+    public static MessageStatus GetPasswordModificationMessage(VGPasswordModificationState passwordModificationStatus, out string message)
+    {
+        if (passwordModificationStatus.Status == VGPasswordModificationStatus.Succeed)
+        {
+            message = string.Format(Resources.ControlResource.PasswordChangedSuccessfullyMessage,
+                            "javascript:location.reload(true);");
+            return MessageStatus.Success;
+        }
+        else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.OldPasswordIncorrect)
+            == VGPasswordModificationStatus.OldPasswordIncorrect)
+        {
+            message = Resources.ControlResource.VerifyOldPassword;
+        }
+        else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.PolicyNotSatisfied)
+            == VGPasswordModificationStatus.PolicyNotSatisfied)
+        {
+            message = Resources.ControlResource.ChangePasswordPolicyValidation;
+        }
+        else
+        {
+            message = "Some error has occured. Please try again.";
+        }
+        return MessageStatus.Error;
+    }
     #endregion
 
     #region Public Static Variables

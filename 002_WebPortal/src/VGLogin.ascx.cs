@@ -292,22 +292,9 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
             VGICredential credential = new VGUserNameCredential(UserName, (VGAuthenticationMode)Enum.Parse(typeof(VGAuthenticationMode), AuthenticationMode));
             VGPasswordModificationState passwordModificationStatus = MembershipManagement.ChangePassword(credential, txtOldPassword.Text.Trim(), txtNewPassword.Text.Trim(), txtConfirmation.Text.Trim());
 
-            if (passwordModificationStatus.Status == VGPasswordModificationStatus.Succeed)
+            if (CommonShared.GetPasswordModificationMessage(passwordModificationStatus, out message) == MessageStatus.Success)
             {
-                message = string.Format(Resources.ControlResource.PasswordChangedSuccessfullyMessage, "javascript:location.reload(true);");
                 cssClass = ConstantContainer.SUCCESS_CSS;
-            }
-            else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.OldPasswordIncorrect) == VGPasswordModificationStatus.OldPasswordIncorrect)
-            {
-                message = Resources.ControlResource.VerifyOldPassword;
-            }
-            else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.PolicyNotSatisfied) == VGPasswordModificationStatus.PolicyNotSatisfied)
-            {
-                message = Resources.ControlResource.ChangePasswordPolicyValidation;
-            }
-            else
-            {
-                message = "Some error has occured. Please try again.";
             }
         }
         catch (Exception ex)

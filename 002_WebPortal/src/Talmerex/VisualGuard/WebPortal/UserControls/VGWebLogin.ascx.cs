@@ -361,27 +361,9 @@ namespace Talmerex.VisualGuard.WebPortal.UserControls
                     passwordModificationStatus = MembershipManagement.ChangePassword(vgWebLoginForm.UserId, oldPassword, newPassword, confirmPassword);
                 }
 
-                if (passwordModificationStatus.Status == VGPasswordModificationStatus.Succeed)
-                {
-                    string message = string.Format(ControlResource.PasswordChangedSuccessfullyMessage,
-                                    "javascript:location.reload(true);");
-                                        
-                    ShowMessage(MessageStatus.Success, message);
-                }
-                else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.OldPasswordIncorrect)
-                    == VGPasswordModificationStatus.OldPasswordIncorrect)
-                {
-                    ShowMessage(MessageStatus.Error, ControlResource.VerifyOldPassword);
-                }
-                else if ((passwordModificationStatus.Status & VGPasswordModificationStatus.PolicyNotSatisfied)
-                    == VGPasswordModificationStatus.PolicyNotSatisfied)
-                {
-                    ShowMessage(MessageStatus.Error, ControlResource.ChangePasswordPolicyValidation);
-                }
-                else
-                {
-                    ShowMessage(MessageStatus.Error, "Some error has occured. Please try again.");
-                }
+                string message;
+                MessageStatus status = CommonShared.GetPasswordModificationMessage(passwordModificationStatus, out message);
+                ShowMessage(status, message);
             }
             catch (Exception ex)
             {
