@@ -27,6 +27,10 @@ start() {
     fi
     stop
     mkdir -p "$RUN/tmp"
+    # Now and then Mono's fastcgi server drops a request: a thread abort that Response.End left
+    # behind on a pool thread ends the next request on that thread before it has answered, and
+    # nginx reads "unexpected FastCGI record". nginx then sends the request once more, to the
+    # same socket listed a second time as backup.
     cat > "$RUN/nginx.conf" <<CONF
 user root;
 daemon on;
@@ -42,6 +46,10 @@ http {
   uwsgi_temp_path $RUN/tmp/uwsgi;
   scgi_temp_path $RUN/tmp/scgi;
   client_max_body_size 4m;
+  upstream site {
+    server unix:$RUN/fcgi.sock max_fails=0;
+    server unix:$RUN/fcgi.sock max_fails=0 backup;
+  }
   server {
     listen 127.0.0.1:$PORT;
     root $SITE;
@@ -49,7 +57,8 @@ http {
     location ~* ^/(bin|obj|App_Data|App_Code|App_GlobalResources)/ { return 404; }
     location / {
       fastcgi_index Default.aspx;
-      fastcgi_pass unix:$RUN/fcgi.sock;
+      fastcgi_pass site;
+      fastcgi_next_upstream error invalid_header non_idempotent;
       include /etc/nginx/fastcgi_params;
       fastcgi_param PATH_INFO "";
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
