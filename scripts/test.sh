@@ -6,4 +6,6 @@ dotnet build 002_WebPortal/WebPortal.csproj
 scripts/site.sh fetch_jquery
 dotnet build tests/Security.Tests.csproj
 for project in examples/*/*.csproj; do dotnet build "$project"; done
-mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Security.Tests.dll "$@"
+# -noappdomain: when Mono unloads a test domain, it aborts the domain's threads, and now and then
+# that crashes the runner or leaves it spinning after the last test.
+mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Security.Tests.dll -noappdomain "$@"

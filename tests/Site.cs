@@ -24,7 +24,7 @@ namespace Security.Tests
             Run("start");
         }
 
-        public static string Root { get; } = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+        public static string Root { get; } = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SiteFixture).Assembly.Location), "../../../.."));
 
         public string BaseUrl { get; private set; }
 

@@ -15,7 +15,7 @@ namespace Security.Tests
         public static string Fresh()
         {
             string path = Path.Combine(Path.GetTempPath(), "vg-repository-" + Guid.NewGuid().ToString("N") + ".xml");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SampleRepository.xml"), path);
+            File.Copy(Path.Combine(Path.GetDirectoryName(typeof(TestRepository).Assembly.Location), "SampleRepository.xml"), path);
             Environment.SetEnvironmentVariable("VG_REPOSITORY", path);
             return path;
         }
