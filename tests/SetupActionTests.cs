@@ -16,8 +16,6 @@ namespace Security.Tests
             Assert.EndsWith("exit 0", Run("sh", "scripts/ldap.sh start"));
         }
 
-        public string Server => "127.0.0.1:" + Port + "/dc=example,dc=test";
-
         // Runs a program in the repository root with LDAP_PORT set; returns its output and exit code.
         public string Run(string program, string arguments)
         {
@@ -27,7 +25,12 @@ namespace Security.Tests
         public void Dispose() => Run("sh", "scripts/ldap.sh stop");
     }
 
-    /// <summary>The setup action (S1): its example as a whole, then the rules it rests on.</summary>
+    /// <summary>
+    /// The setup action (S1): its example as a whole, then the rules it rests on. ValidateADUser
+    /// runs only in the example's process: now and then a race in the threads of Mono's LDAP
+    /// client (Novell.Directory.Ldap) crashes the process that uses it. A run of the example that
+    /// dies of that is tried once more.
+    /// </summary>
     public class SetupActionTests : IClassFixture<LdapFixture>
     {
         private readonly LdapFixture ldap;
@@ -38,12 +41,17 @@ namespace Security.Tests
         public void Example_DoesTheInstallersPart()
         {
             string output = ldap.Run("mono", "examples/SetupAction/bin/Debug/net48/SetupAction.exe");
+            if (output.Contains("at Novell.Directory.Ldap."))
+            {
+                output = ldap.Run("mono", "examples/SetupAction/bin/Debug/net48/SetupAction.exe");
+            }
 
             Assert.Contains("Resolved: " + Path.Combine(SiteFixture.Root, "examples/SetupAction/bin/Debug/net48/TargetDir/VGEntity.dll"), output);
             Assert.Contains("ReadRegistry: /opt/webportal\nAfter DeleteRegistry: null\n", output);
             Assert.Contains("CheckNullForString: [] [42]\nCheckNullForString(czNjcmV0, true): s3cret\n", output);
             Assert.Contains("DomainSettings: x y z\n", output);
-            Assert.Contains("ValidateADUser known: True\nValidateADUser unknown: False\nValidateADUser wrong password: LdapException: Invalid Credentials\nexit 0", output);
+            // Unescaped, (sAMAccountName=cn=j*,dc=example,dc=test) would match jdoe's account.
+            Assert.Contains("ValidateADUser known: True\nValidateADUser unknown: False\nValidateADUser wildcard name: False\nValidateADUser wrong password: LdapException: Invalid Credentials\nexit 0", output);
         }
 
         [Theory]
@@ -55,14 +63,6 @@ namespace Security.Tests
             DomainSettings settings = new DomainSettings(line, line, line);
 
             Assert.Equal(new[] { expected, expected, expected }, new[] { settings.DomainName, settings.DomainUsername, settings.DomainPassword });
-        }
-
-        [Fact]
-        public void ValidateADUser_EscapesTheNameInTheFilter()
-        {
-            // Unescaped, (sAMAccountName=cn=j*,dc=example,dc=test) would match jdoe's account.
-            Assert.False(ConfigurationManagement.ValidateADUser(ldap.Server, "cn=j*,dc=example,dc=test", "star-pw"));
-            Assert.True(ConfigurationManagement.ValidateADUser(ldap.Server, "cn=jdoe,dc=example,dc=test", "jdoe-pw"));
         }
 
         [Fact]

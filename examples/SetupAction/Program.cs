@@ -27,6 +27,7 @@ class Program
         string server = "127.0.0.1:" + (Environment.GetEnvironmentVariable("LDAP_PORT") ?? "3890") + "/dc=example,dc=test";
         Console.WriteLine("ValidateADUser known: " + ConfigurationManagement.ValidateADUser(server, "cn=jdoe,dc=example,dc=test", "jdoe-pw"));
         Console.WriteLine("ValidateADUser unknown: " + ConfigurationManagement.ValidateADUser(server, "cn=admin,dc=example,dc=test", "secret"));
+        Console.WriteLine("ValidateADUser wildcard name: " + ConfigurationManagement.ValidateADUser(server, "cn=j*,dc=example,dc=test", "star-pw"));
         try
         {
             ConfigurationManagement.ValidateADUser(server, "cn=jdoe,dc=example,dc=test", "wrong");
