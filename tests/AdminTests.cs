@@ -131,6 +131,22 @@ namespace Security.Tests
             Assert.Equal("/NoAccess.aspx", browser.Url.AbsolutePath);
             Assert.Contains("href='Default.aspx'", browser.Html);
             Assert.Contains("history.back", browser.Html);
+
+            // An admin page's form posted back by that user stores nothing.
+            Tuple<bool, bool, bool, int, string, string> settings = WebPortalAdmin.GetUserLogonSettings(WebPortalId);
+            string logonText = WebPortalAdmin.GetLogonText(WebPortalId);
+            foreach (string[] page in new[] { new[] { "Default.aspx", "txtName", "Not stored" }, new[] { "ManageLogonPage.aspx", "hdnValue", "<p>Not stored</p>" } })
+            {
+                Browser adminPage = Open(page[0]);
+                foreach (string cookie in new[] { ".MONOAUTH", "ASP.NET_SessionId" })
+                {
+                    adminPage.SetCookie(cookie, browser.Cookie(cookie));
+                }
+                adminPage.Post(page[1], page[2], "btnApply", "Apply");
+                Assert.Equal("/NoAccess.aspx", adminPage.Url.AbsolutePath);
+            }
+            Assert.Equal(settings, WebPortalAdmin.GetUserLogonSettings(WebPortalId));
+            Assert.Equal(logonText, WebPortalAdmin.GetLogonText(WebPortalId));
         }
     }
 }

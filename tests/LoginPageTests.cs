@@ -86,17 +86,27 @@ namespace Security.Tests
             Assert.Contains("newbie", SignIn("newbie", "N3wPassword").Text("lblUserMessage"));
         }
 
+        private Browser ChooseFrench(string path)
+        {
+            Browser browser = mSite.NewBrowser();
+            browser.Get(path);
+            browser.Post("__EVENTTARGET", System.Text.RegularExpressions.Regex.Match(browser.Html, "(?:&#39;|&quot;)([^&]*[$]lnkfran[^&]*)(?:&#39;|&quot;)").Groups[1].Value);
+            return browser;
+        }
+
         [Fact]
         public void Language_ComesFromTheLinksTheQueryAndTheBrowser()
         {
-            Browser browser = mSite.NewBrowser();
-            browser.Get("Default.aspx");
-            browser.Post("__EVENTTARGET", System.Text.RegularExpressions.Regex.Match(browser.Html, "__doPostBack\\(&#39;([^&]*lnkfran[^&]*)&#39;|__doPostBack\\('([^']*lnkfran[^']*)'").Groups[1].Value);
+            Browser browser = ChooseFrench("Default.aspx");
 
             Assert.Equal("fr-FR", browser.Cookie("UserLanguage"));
             Assert.Contains("français", browser.Text("lnkLanguage"));
             Assert.Contains("español", mSite.NewBrowser().Get("Default.aspx?hl=es-ES"));
             Assert.Contains("日本語", mSite.NewBrowser().Get("Default.aspx", "ja,en;q=0.5"));
+
+            // A language link replaces the hl parameter, first or not, and keeps the others.
+            Assert.Equal("?hl=fr-FR&x=1", ChooseFrench("Default.aspx?hl=es-ES&x=1").Url.Query);
+            Assert.Equal("?x=1&hl=fr-FR&y=2", ChooseFrench("AccessDenied.aspx?x=1&hl=es-ES&y=2").Url.Query);
         }
 
         [Fact]

@@ -171,6 +171,12 @@ namespace Security.Tests
             return mCookies.TryGetValue(name, out value) ? value : null;
         }
 
+        /// <summary>Sets a cookie, as the site or another browser could have left it.</summary>
+        public void SetCookie(string name, string value)
+        {
+            mCookies[name] = value;
+        }
+
         /// <summary>The text of the element with the given ID suffix, tags removed.</summary>
         public string Text(string id)
         {

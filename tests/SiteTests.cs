@@ -42,13 +42,21 @@ namespace Security.Tests
         public void UnhandledError_IsShownOnTheErrorPageWithItsDetails()
         {
             Browser browser = mSite.NewBrowser();
+            browser.SetCookie("UserLanguage", "xx-<i>nowhere</i>");
 
-            browser.Get("Default.aspx?hl=xx-nowhere");
+            browser.Get("Default.aspx");
 
             Assert.Equal("/Error.aspx", browser.Url.AbsolutePath);
-            Assert.False(string.IsNullOrEmpty(browser.Text("lblError")));
+            Assert.Contains("xx-&lt;i&gt;nowhere&lt;/i&gt;", browser.Html);
             browser.Post("@lnkClickForDetails");
             Assert.Contains("InitializeCulture", browser.Text("lblMoreDetails"));
+
+            // Another user's error page shows nothing of it.
+            Browser other = mSite.NewBrowser();
+            other.Get("Error.aspx");
+            Assert.Equal(string.Empty, other.Text("lblError"));
+            other.Post("@lnkClickForDetails");
+            Assert.Equal(string.Empty, other.Text("lblMoreDetails"));
         }
 
         [Fact]

@@ -48,6 +48,21 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void SavedLogon_SignsInWithItsOwnModeAndAPasswordWithCommas()
+        {
+            Environment.SetEnvironmentVariable("VG_REPOSITORY", mSite.Repository);
+            MembershipManagement.ChangePassword("vg_smith", TestRepository.Password, "Pass,w0rd,", "Pass,w0rd,");
+            Browser browser = mSite.NewBrowser();
+            // The last saved logon is an NTLM one; the first is signed in with its own mode.
+            browser.SetCookie("userlogons", "vg#smith|smith|1|,vg#nt|nt|4|");
+
+            browser.Get("AccessDenied.aspx");
+            browser.Post("hdnCredentials", "smith,Pass,w0rd,,vg#smith", "btnLoginUserLogons", "Login");
+
+            Assert.Contains("smith", browser.Text("lblUserMessage"));
+        }
+
+        [Fact]
         public void FirstLogon_ChangesThePasswordOfTheAccountThatSignedIn()
         {
             Browser browser = SignIn(mSite.NewBrowser(), "rookie");
@@ -120,6 +135,8 @@ namespace Security.Tests
             Assert.Contains(Browser.Resource("InvalidUser"), SignIn(mSite.NewBrowser(), "jdoe", password: "wrong").Text("lblMessage"));
             Assert.Contains(Browser.Resource("LockedAccount"), SignIn(mSite.NewBrowser(), "locked").Text("lblMessage"));
             Assert.Contains(Browser.Resource("InValidAccount"), SignIn(mSite.NewBrowser(), "expired").Text("lblMessage"));
+            // Identity Federation with no server chosen checks no credentials.
+            Assert.Contains(Browser.Resource("InvalidUser"), SignIn(mSite.NewBrowser(), "feduser", "8").Text("lblMessage"));
         }
     }
 }

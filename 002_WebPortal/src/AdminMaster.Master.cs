@@ -190,23 +190,26 @@ public class AdminMasterPage : System.Web.UI.MasterPage
             if (objUserInterface.IsActive)
             {
                 // The stored image equals the default logo, so the default image is written
-                // instead; both branches write the same file name.
-                Bitmap defaultLogoBitmap = new Bitmap(WebPortalAdmin.GetDefaultLogoImage());
-                Bitmap customLogoBitmap = new Bitmap(objUserInterface.Image);
-
-                if (CommonShared.CompareImage(defaultLogoBitmap, customLogoBitmap))
+                // instead; both branches write the same file name. The images made for the
+                // comparison are disposed after it.
+                using (System.Drawing.Image defaultLogo = WebPortalAdmin.GetDefaultLogoImage())
+                using (Bitmap defaultLogoBitmap = new Bitmap(defaultLogo))
+                using (Bitmap customLogoBitmap = new Bitmap(objUserInterface.Image))
                 {
-                    CommonShared.SaveCustomLogo(WebPortalAdmin.GetDefaultLogoImage(),
-                                                Server.MapPath(ConstantContainer.LOGOPATH),
-                                                ConstantContainer.CLIENTLOGO,
-                                                objUserInterface.ImageExt);
-                }
-                else
-                {
-                    CommonShared.SaveCustomLogo(objUserInterface.Image,
-                                                Server.MapPath(ConstantContainer.LOGOPATH),
-                                                ConstantContainer.CLIENTLOGO,
-                                                objUserInterface.ImageExt);
+                    if (CommonShared.CompareImage(defaultLogoBitmap, customLogoBitmap))
+                    {
+                        CommonShared.SaveCustomLogo(WebPortalAdmin.GetDefaultLogoImage(),
+                                                    Server.MapPath(ConstantContainer.LOGOPATH),
+                                                    ConstantContainer.CLIENTLOGO,
+                                                    objUserInterface.ImageExt);
+                    }
+                    else
+                    {
+                        CommonShared.SaveCustomLogo(objUserInterface.Image,
+                                                    Server.MapPath(ConstantContainer.LOGOPATH),
+                                                    ConstantContainer.CLIENTLOGO,
+                                                    objUserInterface.ImageExt);
+                    }
                 }
 
                 // The URL extension must match the one SaveCustomLogo was given, or the image link

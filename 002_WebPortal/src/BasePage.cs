@@ -222,8 +222,9 @@ public class BasePage : System.Web.UI.Page
     {
         // Priority is query string, then cookie, then browser. Only the browser-derived choice is
         // written to the cookie, with a day count of 0.
+        // A query-string name that no culture has counts as absent.
         string strLanguage = Language;
-        if (string.IsNullOrEmpty(strLanguage))
+        if (string.IsNullOrEmpty(strLanguage) || !System.Globalization.CultureInfo.GetCultures(System.Globalization.CultureTypes.AllCultures).Any(c => string.Equals(c.Name, strLanguage, System.StringComparison.OrdinalIgnoreCase)))
         {
             strLanguage = CommonShared.ReadCookie(ConstantContainer.UserLanguageCookie);
             if (string.IsNullOrEmpty(strLanguage))
@@ -233,8 +234,8 @@ public class BasePage : System.Web.UI.Page
             }
         }
         // This runs before controls are created, so resource lookups on the page use this
-        // language. The query-string value is not checked against SupportedLanguages, and a name
-        // .NET does not recognise throws here.
+        // language. The query-string value is not checked against SupportedLanguages, and a cookie
+        // name .NET does not recognise throws here.
         UICulture = strLanguage;
         Culture = strLanguage;
         // CreateSpecificCulture turns a neutral name into a specific one, for example "fr" into

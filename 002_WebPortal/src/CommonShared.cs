@@ -514,11 +514,26 @@ public  class CommonShared
 
     private static int intDefaultNumberOfDays = 365;
 
-    public static string ErrorMessage = string.Empty;
+    /// <summary>
+    /// The last unhandled error is kept in the session, so each user sees only his own error.
+    /// </summary>
+    public static string ErrorMessage
+    {
+        get { return Convert.ToString(HttpContext.Current.Session["ErrorMessage"]); }
+        set { HttpContext.Current.Session["ErrorMessage"] = value; }
+    }
 
-    public static string ErrorTargetSiteName = string.Empty;
+    public static string ErrorTargetSiteName
+    {
+        get { return Convert.ToString(HttpContext.Current.Session["ErrorTargetSiteName"]); }
+        set { HttpContext.Current.Session["ErrorTargetSiteName"] = value; }
+    }
 
-    public static string ErrorStackTrace = string.Empty;
+    public static string ErrorStackTrace
+    {
+        get { return Convert.ToString(HttpContext.Current.Session["ErrorStackTrace"]); }
+        set { HttpContext.Current.Session["ErrorStackTrace"] = value; }
+    }
 
     #endregion
 }

@@ -48,16 +48,16 @@ public class Admin_Default : BasePage, iPage
     protected override void OnInit(EventArgs e)
     {
         base.OnInit(e);
-        // Every control starts disabled; SetUserAccess in PreRender enables them only for users
+        // Every control starts disabled; SetUserAccess in Load enables them only for users
         // allowed to update the portal.
         DisablePageControls(this.Controls);
     }
 
-    protected override void OnPreRender(EventArgs e)
+    protected override void OnLoad(EventArgs e)
     {
-        base.OnPreRender(e);
-        // Access is checked in PreRender on every request, postbacks included, so a click handler
-        // has already run before a user without rights is redirected.
+        base.OnLoad(e);
+        // Access is checked in Load on every request, postbacks included, so a user without rights
+        // is redirected before any click handler runs.
         SetUserAccess();
     }
 

@@ -14,9 +14,9 @@ public partial class Error : System.Web.UI.Page
     /// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
     protected void Page_Load(object sender, EventArgs e)
     {
-        // Reads static fields shared by the whole application, so the message is the last one
-        // recorded by any request. It is empty if none was recorded.
-        lblError.Text = CommonShared.ErrorMessage;
+        // The message is the last one recorded in this user's session, HTML-encoded. It is empty
+        // if none was recorded.
+        lblError.Text = HttpUtility.HtmlEncode(CommonShared.ErrorMessage);
     }
 
     /// <summary>
@@ -27,7 +27,7 @@ public partial class Error : System.Web.UI.Page
     protected void lnkClickForDetails_Click(object sender, EventArgs e)
     {
         // The stack trace is shown only after the postback from the link.
-        lblMoreDetails.Text = CommonShared.ErrorStackTrace;
+        lblMoreDetails.Text = HttpUtility.HtmlEncode(CommonShared.ErrorStackTrace);
     }
 
     #endregion

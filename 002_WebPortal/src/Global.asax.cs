@@ -22,7 +22,8 @@ public class Global : HttpApplication
     /// <summary>
     /// Records the last unhandled error for Error.aspx, to which customErrors then sends the
     /// browser. A page's error comes wrapped in HttpUnhandledException, so its inner exception is
-    /// recorded; a page not found (404) is not an error to record.
+    /// recorded; a page not found (404) is not an error to record, nor one raised before the
+    /// session, in which it is recorded, is available.
     /// </summary>
     protected void Application_Error(object sender, EventArgs e)
     {
@@ -32,7 +33,7 @@ public class Global : HttpApplication
             ex = ex.InnerException;
         }
 
-        if (ex == null || (ex is HttpException && ((HttpException)ex).GetHttpCode() == 404))
+        if (ex == null || Context.Session == null || (ex is HttpException && ((HttpException)ex).GetHttpCode() == 404))
         {
             return;
         }

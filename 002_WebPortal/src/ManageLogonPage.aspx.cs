@@ -50,9 +50,9 @@ public class Admin_ManageLogonPage : BasePage, iPage
         DisablePageControls(this.Controls);
     }
 
-    protected override void OnPreRender(EventArgs e)
+    protected override void OnLoad(EventArgs e)
     {
-        base.OnPreRender(e);
+        base.OnLoad(e);
         SetUserAccess();
     }
 

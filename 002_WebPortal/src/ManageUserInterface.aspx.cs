@@ -117,12 +117,12 @@ public class Admin_ManageUserInterface : BasePage, iPage
     #endregion
     #region Override Events
     /// <summary>
-    /// To set user access in PreRender overload method
+    /// To set user access in Load overload method, before any click handler runs
     /// </summary>
     /// <param name="e">object e</param>
-    protected override void OnPreRender(EventArgs e)
+    protected override void OnLoad(EventArgs e)
     {
-        base.OnPreRender(e);
+        base.OnLoad(e);
         SetUserAccess();
     }
     #endregion
@@ -202,15 +202,19 @@ public class Admin_ManageUserInterface : BasePage, iPage
                 }
                 txtCompanyName.Text = userInterface.CompanyName;
                 txtCompanyURL.Text = userInterface.CompanyUrl;
-                Bitmap bmpDefault = new Bitmap(VGLibrary.WebPortalAdmin.GetDefaultLogoImage());
-                Bitmap bmpSrc = new Bitmap(userInterface.Image);
-                if (CommonShared.CompareImage(bmpDefault, bmpSrc))
+                // The images made for the comparison are disposed after it.
+                using (System.Drawing.Image imgDefault = VGLibrary.WebPortalAdmin.GetDefaultLogoImage())
+                using (Bitmap bmpDefault = new Bitmap(imgDefault))
+                using (Bitmap bmpSrc = new Bitmap(userInterface.Image))
                 {
-                    CommonShared.SaveCustomLogo(VGLibrary.WebPortalAdmin.GetDefaultLogoImage(), Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, userInterface.ImageExt);
-                }
-                else
-                {
-                    CommonShared.SaveCustomLogo(userInterface.Image, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, userInterface.ImageExt);
+                    if (CommonShared.CompareImage(bmpDefault, bmpSrc))
+                    {
+                        CommonShared.SaveCustomLogo(VGLibrary.WebPortalAdmin.GetDefaultLogoImage(), Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, userInterface.ImageExt);
+                    }
+                    else
+                    {
+                        CommonShared.SaveCustomLogo(userInterface.Image, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, userInterface.ImageExt);
+                    }
                 }
 
                 imgLogo.ImageUrl = Path.Combine(ConstantContainer.LOGOPATH, (ConstantContainer.CLIENTLOGO + "." + userInterface.ImageExt));
@@ -487,12 +491,16 @@ public class Admin_ManageUserInterface : BasePage, iPage
                 }
                 else
                 {
-                    Bitmap bmpDefault = new Bitmap(VGLibrary.WebPortalAdmin.GetDefaultLogoImage());
-                    Bitmap bmpSrc = new Bitmap(userInterface.Image);
-                    if (CommonShared.CompareImage(bmpDefault, bmpSrc))
+                    // The images made for the comparison are disposed after it.
+                    using (System.Drawing.Image imgDefault = VGLibrary.WebPortalAdmin.GetDefaultLogoImage())
+                    using (Bitmap bmpDefault = new Bitmap(imgDefault))
+                    using (Bitmap bmpSrc = new Bitmap(userInterface.Image))
                     {
-                        userInterface.Image = VGLibrary.WebPortalAdmin.GetDefaultLogoImage();
+                        if (CommonShared.CompareImage(bmpDefault, bmpSrc))
+                        {
+                            userInterface.Image = VGLibrary.WebPortalAdmin.GetDefaultLogoImage();
 
+                        }
                     }
 
                 }

@@ -54,19 +54,21 @@ public partial class SiteMaster : System.Web.UI.MasterPage
         {
             if (objUserInterface.IsActive)
             {
-                Bitmap defaultLogoBitmap = new Bitmap(WebPortalAdmin.GetDefaultLogoImage());
-                Bitmap customLogoBitmap = new Bitmap(objUserInterface.Image);
-
-               // If the custom image matches the default pixel for pixel, the default image is
-               // written instead.
-               if (CommonShared.CompareImage(defaultLogoBitmap, customLogoBitmap))
-               {
-                    CommonShared.SaveCustomLogo(WebPortalAdmin.GetDefaultLogoImage(), Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
-               }
-               else
-               {
-                   CommonShared.SaveCustomLogo(objUserInterface.Image, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
-               }
+                using (System.Drawing.Image defaultLogo = WebPortalAdmin.GetDefaultLogoImage())
+                using (Bitmap defaultLogoBitmap = new Bitmap(defaultLogo))
+                using (Bitmap customLogoBitmap = new Bitmap(objUserInterface.Image))
+                {
+                    // If the custom image matches the default pixel for pixel, the default image
+                    // is written instead. The images made for the comparison are disposed after it.
+                    if (CommonShared.CompareImage(defaultLogoBitmap, customLogoBitmap))
+                    {
+                        CommonShared.SaveCustomLogo(WebPortalAdmin.GetDefaultLogoImage(), Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
+                    }
+                    else
+                    {
+                        CommonShared.SaveCustomLogo(objUserInterface.Image, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
+                    }
+                }
 
                 // An extension of "png" gives "~/App_Themes/NovaTheme/Images/ClientLogo.png".
                 imgLogo.ImageUrl = Path.Combine(ConstantContainer.LOGOPATH, ConstantContainer.CLIENTLOGO + "." + objUserInterface.ImageExt);

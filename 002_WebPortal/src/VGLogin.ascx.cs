@@ -100,8 +100,7 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
         // Reads fall back to the private field while ViewState holds nothing under this key, and
         // Clear and Add in SetUserDictionary act on whichever instance is returned.
         get { return (ViewState["UserDictionary"] == null) ? userDictionary : (Dictionary<string, SavedUserValues>)ViewState["UserDictionary"]; }
-        // The setter stores the private field and ignores the value it is given.
-        set { ViewState["UserDictionary"] = userDictionary; }
+        set { ViewState["UserDictionary"] = value; }
     }
     /// <summary>
     /// Property to store the secondary servers list.
@@ -171,11 +170,12 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
         else
         {
             // The hidden field carries a comma-separated triple: user name, password, then the
-            // saved-logon key read from index 2, which is also the key of UserDictionary.
+            // saved-logon key read from the last place, which is also the key of UserDictionary.
+            // The password may hold commas itself.
             string[] userCredentials = hdnCredentials.Value.Split(',');
             if (userCredentials.Length > 1)
             {
-                string userLogon = userCredentials[2];
+                string userLogon = userCredentials[userCredentials.Length - 1];
                 // Saved-logon tiles are recreated on postback when the posted key matches, so
                 // their button handlers can be wired before the click event is raised.
                 SetUserDictionary();
@@ -206,15 +206,16 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
                 string newUrl = Request.Url.AbsolutePath;
                 if (!string.IsNullOrEmpty(Request.Url.Query))
                 {
-                    // Only a parameter introduced as "&hl" is found. Everything from it onward is
-                    // replaced by "&hl=" plus the language. Example: "?a=1&hl=fr&b=2" becomes
-                    // "?a=1&hl=de", dropping "&b=2". With no "&hl", "&hl=de" is appended.
-                    int hlIndex = Request.Url.Query.IndexOf("&hl");
+                    // The "hl" parameter, first or introduced as "&hl", gets the language and the
+                    // parameters after it are kept. Example: "?a=1&hl=fr&b=2" becomes
+                    // "?a=1&hl=de&b=2". With no "hl", "&hl=de" is appended.
+                    int hlIndex = Request.Url.Query.StartsWith("?hl") ? 0 : Request.Url.Query.IndexOf("&hl");
                     string oldParam = hlIndex >= 0 ? Request.Url.Query.Substring(0, hlIndex) : Request.Url.Query;
                     string newParam = hlIndex >= 0 ? Request.Url.Query.Substring(hlIndex) : "&hl";
+                    int nextIndex = newParam.IndexOf('&', 1);
 
                     if (newParam.Length > 0)
-                        newParam = newParam.Replace(newParam, "&hl=" + commandArgument);
+                        newParam = newParam.Substring(0, 1) + "hl=" + commandArgument + (nextIndex > 0 ? newParam.Substring(nextIndex) : string.Empty);
 
                     newUrl = newUrl + oldParam + newParam;
                 }
@@ -319,9 +320,12 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
                 VGAuthenticationMode.IdentityFederation)
                 BindServers();
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-
+            lblMessage.Text = ex.Message;
+            lblMessage.Visible = true;
+            pnlMessage.Visible = true;
+            pnlMessage.CssClass = ConstantContainer.ERROR_CSS;
         }
     }
     /// <summary>
@@ -376,16 +380,16 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
         try
         {
             // The hidden field and the dictionary must both be non-empty. The value is split into
-            // name, password and key in that order.
+            // name, password and key in that order; the commas of the password join it again.
             if (hdnCredentials.Value.Length > 0 && UserDictionary.Count > 0)
             {
                 string[] userCredentials = hdnCredentials.Value.Split(',');
 
                 if (userCredentials.Length > 0)
                 {
-                    string userLogon = userCredentials[2];
+                    string userLogon = userCredentials[userCredentials.Length - 1];
                     UserName = userCredentials[0];
-                    strPassword = userCredentials[1];
+                    strPassword = string.Join(",", userCredentials, 1, userCredentials.Length - 2);
 
                     if (UserDictionary.ContainsKey(userLogon))
                     {
@@ -704,8 +708,10 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
         if (rt == null)
             throw new Exception("VGRuntime can't be null.");
 
-        // mode here is the field value left from the previous call or from the saved-logons list
-        // build. It is set from AuthenticationMode only in the else branch.
+        // AuthenticationMode holds the numeric enum value taken from the drop-down or from a
+        // saved logon. Enum.Parse throws on null or on text that is not a member name or number.
+        // mode is set from it here, not left from the saved-logons list build.
+        mode = (VGAuthenticationMode)Enum.Parse(typeof(VGAuthenticationMode), AuthenticationMode);
         if (mode == VGAuthenticationMode.NTLM)
         {
             try
@@ -728,10 +734,6 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
             if (!Page.IsValid)
                 return;
             string userName = UserName;
-            // AuthenticationMode holds the numeric enum value taken from the drop-down or from a
-            // saved logon. Enum.Parse throws on null or on text that is not a member name or
-            // number.
-            mode = (VGAuthenticationMode)Enum.Parse(typeof(VGAuthenticationMode), AuthenticationMode);
 
             switch (mode)
             {
@@ -763,7 +765,10 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
             }
         }
 
-        // result is null whenever no branch above assigned it.
+        // result is null whenever no branch above assigned it: no credentials were checked.
+        if (result == null)
+            throw new Exception(Resources.ControlResource.InvalidUser);
+
         if (result.IsFailed)
         {
             // The forms ticket is cleared on every failure before the error is raised, so a

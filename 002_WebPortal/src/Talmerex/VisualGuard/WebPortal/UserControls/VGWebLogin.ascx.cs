@@ -315,14 +315,17 @@ namespace Talmerex.VisualGuard.WebPortal.UserControls
                     string redirectUrl = Request.Url.AbsolutePath;
                     if (!String.IsNullOrEmpty(Request.Url.Query))
                     {
-                        int hlIndex = Request.Url.Query.IndexOf("&hl");
+                        // The "hl" parameter, first or introduced as "&hl", gets the language and
+                        // the parameters after it are kept.
+                        int hlIndex = Request.Url.Query.StartsWith("?hl") ? 0 : Request.Url.Query.IndexOf("&hl");
                         if (hlIndex >= 0)
                         {
                             string query1 = Request.Url.Query.Substring(0, hlIndex);
                             string query2 = Request.Url.Query.Substring(hlIndex);
                             if (query2.Length > 0)
                             {
-                                query2 = query2.Replace(query2, "&hl=" + hl);
+                                int nextIndex = query2.IndexOf('&', 1);
+                                query2 = query2.Substring(0, 1) + "hl=" + hl + (nextIndex > 0 ? query2.Substring(nextIndex) : string.Empty);
                             }
                             redirectUrl += query1 + query2;
                         }
