@@ -55,23 +55,25 @@ namespace Security.Tests
         }
 
         [Theory]
-        [InlineData("Domain: corp", "corp")]
-        [InlineData(" corp ", "corp")]
-        [InlineData("Password: a:b ", "a:b")]
-        public void DomainSettings_KeepsTheTrimmedTextAfterTheFirstColon(string line, string expected)
+        [InlineData("Domain: corp", "corp", "corp")]
+        [InlineData(" corp ", "corp", " corp ")]
+        [InlineData("Password: a:b ", "a:b", "a:b ")]
+        [InlineData("a:b", "b", "a:b")]
+        public void DomainSettings_KeepsTheTrimmedTextAfterTheFirstColonAndThePasswordAfterItsLabel(string line, string expected, string expectedPassword)
         {
             DomainSettings settings = new DomainSettings(line, line, line);
 
-            Assert.Equal(new[] { expected, expected, expected }, new[] { settings.DomainName, settings.DomainUsername, settings.DomainPassword });
+            Assert.Equal(new[] { expected, expected, expectedPassword }, new[] { settings.DomainName, settings.DomainUsername, settings.DomainPassword });
         }
 
         [Fact]
-        public void CheckNullForString_GivesEmptyForNullAndDecryptsTheSecondForm()
+        public void CheckNullForString_GivesEmptyForNullAndDecryptsTheSecondFormWhenAsked()
         {
             Assert.Equal("", Common.CheckNullForString(null));
             Assert.Equal("42", Common.CheckNullForString(42));
             Assert.Equal("", Common.CheckNullForString(null, true));
             Assert.Equal("pässwörd", Common.CheckNullForString(Convert.ToBase64String(Encoding.UTF8.GetBytes("pässwörd")), true));
+            Assert.Equal("plain", Common.CheckNullForString("plain", false));
         }
     }
 }

@@ -20,8 +20,7 @@ namespace VGWebPortalSetupAction
 
         public Common()
         {
-            // The handler is added to the current AppDomain and is never removed, since Dispose is
-            // empty; each new instance adds another handler.
+            // The handler is added to the current AppDomain and removed again by Dispose.
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
         }
 
@@ -47,9 +46,9 @@ namespace VGWebPortalSetupAction
             {
                 strValue = String.Empty;
             }
-            else
+            else if (isEncrypt)
             {
-                // Any value that is not null is decrypted, whatever isEncrypt holds; a null value
+                // A value that is not null is decrypted when isEncrypt is set; a null value
                 // becomes an empty string and is not decrypted.
                 strValue = VGDatabaseHelper.DecryptValue(strValue.ToString());
             }
@@ -100,7 +99,8 @@ namespace VGWebPortalSetupAction
         {
             // OpenSubKey("SOFTWARE") returns the key itself, not null; only the Talmerex subkey can
             // be missing, and in that case the method returns null.
-            using (RegistryKey objAspisKey = Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Talmerex"))
+            using (RegistryKey objSoftwareKey = Registry.LocalMachine.OpenSubKey("SOFTWARE"))
+            using (RegistryKey objAspisKey = objSoftwareKey.OpenSubKey("Talmerex"))
             {
                 if (objAspisKey == null)
                 {
@@ -143,9 +143,11 @@ namespace VGWebPortalSetupAction
                     var assemblyName = new AssemblyName(args.Name);
                     // Loads "<simple name>.dll" from TargetDir, so TargetDir must be set before
                     // any resolve is raised; a null TargetDir makes Path.Combine throw. Version
-                    // and culture in the requested name are not checked against the file.
-                    resolvedAssembly = Assembly.LoadFrom(Path.Combine(TargetDir, assemblyName.Name + ".dll") // TargetDir is public property set outside 
-                        );
+                    // and culture in the requested name are not checked against the file, and
+                    // with no such file the handler returns null.
+                    string assemblyPath = Path.Combine(TargetDir, assemblyName.Name + ".dll"); // TargetDir is public property set outside 
+                    if (File.Exists(assemblyPath))
+                        resolvedAssembly = Assembly.LoadFrom(assemblyPath);
                 }
 
             }
@@ -179,6 +181,7 @@ namespace VGWebPortalSetupAction
 
         public void Dispose()
         {
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
     }
@@ -229,17 +232,20 @@ namespace VGWebPortalSetupAction
                 // The bind uses the supplied credentials, so wrong credentials surface as an
                 // exception from FindOne and never as a false result; false means only that no
                 // account matched.
-                DirectoryEntry entry = new DirectoryEntry(string.Format("LDAP://{0}", serverName), userName, password, AuthenticationTypes.Secure);
-                DirectorySearcher searcher = new DirectorySearcher(entry);
-                // The user name is escaped before it goes into the filter, so characters such as
-                // '*' or '(' in it cannot widen or break the sAMAccountName match.
-                searcher.Filter = "(sAMAccountName=" + EscapeLdapFilterValue(userName) + ")";
-                SearchResult leRes = searcher.FindOne();
-                if (leRes != null)
+                // The entry and the searcher are disposed on every path, the error path included.
+                using (DirectoryEntry entry = new DirectoryEntry(string.Format("LDAP://{0}", serverName), userName, password, AuthenticationTypes.Secure))
+                using (DirectorySearcher searcher = new DirectorySearcher(entry))
                 {
-                    validationResult = true;
+                    // The user name is escaped before it goes into the filter, so characters such
+                    // as '*' or '(' in it cannot widen or break the sAMAccountName match.
+                    searcher.Filter = "(sAMAccountName=" + EscapeLdapFilterValue(userName) + ")";
+                    SearchResult leRes = searcher.FindOne();
+                    if (leRes != null)
+                    {
+                        validationResult = true;
+                    }
+                    entry.Close();
                 }
-                entry.Close();
             }
             catch (Exception ex)
             {
@@ -303,10 +309,11 @@ namespace VGWebPortalSetupAction
         {
             // Keeps only the text after the first colon and trims it, so "Domain: corp" gives
             // "corp"; a value with no colon is kept whole because IndexOf returns -1 and Substring
-            // starts at 0. A null argument throws.
+            // starts at 0. The password drops only a label that ends in ": " and is not trimmed,
+            // since its colons and spaces are its own. A null argument throws.
             mstrDomainName = domain.Substring(domain.IndexOf(':') + 1).Trim();
             mstrDomainUsername = username.Substring(username.IndexOf(':') + 1).Trim();
-            mstrDomainPassword = password.Substring(password.IndexOf(':') + 1).Trim();
+            mstrDomainPassword = password.Contains(": ") ? password.Substring(password.IndexOf(": ") + 2) : password;
         }
 
     }
