@@ -198,7 +198,7 @@ public class AdminMasterPage : System.Web.UI.MasterPage
                 {
                     if (CommonShared.CompareImage(defaultLogoBitmap, customLogoBitmap))
                     {
-                        CommonShared.SaveCustomLogo(WebPortalAdmin.GetDefaultLogoImage(),
+                        CommonShared.SaveCustomLogo(defaultLogo,
                                                     Server.MapPath(ConstantContainer.LOGOPATH),
                                                     ConstantContainer.CLIENTLOGO,
                                                     objUserInterface.ImageExt);

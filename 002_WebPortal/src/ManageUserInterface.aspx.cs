@@ -209,7 +209,7 @@ public class Admin_ManageUserInterface : BasePage, iPage
                 {
                     if (CommonShared.CompareImage(bmpDefault, bmpSrc))
                     {
-                        CommonShared.SaveCustomLogo(VGLibrary.WebPortalAdmin.GetDefaultLogoImage(), Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, userInterface.ImageExt);
+                        CommonShared.SaveCustomLogo(imgDefault, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, userInterface.ImageExt);
                     }
                     else
                     {

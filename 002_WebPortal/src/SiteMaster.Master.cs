@@ -62,7 +62,7 @@ public partial class SiteMaster : System.Web.UI.MasterPage
                     // is written instead. The images made for the comparison are disposed after it.
                     if (CommonShared.CompareImage(defaultLogoBitmap, customLogoBitmap))
                     {
-                        CommonShared.SaveCustomLogo(WebPortalAdmin.GetDefaultLogoImage(), Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
+                        CommonShared.SaveCustomLogo(defaultLogo, Server.MapPath(ConstantContainer.LOGOPATH), ConstantContainer.CLIENTLOGO, objUserInterface.ImageExt);
                     }
                     else
                     {
