@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>The admin pages (W7 to W9) and the redirect of a user without the right.</summary>
+    /// <summary>The admin pages and the redirect of a user without the right.</summary>
     [Collection("Site")]
     public class AdminTests
     {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>The library example (L1) run as its README says.</summary>
+    /// <summary>The library example run as its README says.</summary>
     public class ExampleTests
     {
         [Fact]

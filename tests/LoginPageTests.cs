@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>The login page's jobs (W1 to W6) on the started site.</summary>
+    /// <summary>The login page on the started site.</summary>
     [Collection("Site")]
     public class LoginPageTests
     {

@@ -26,7 +26,7 @@ namespace Security.Tests
     }
 
     /// <summary>
-    /// The setup action (S1): its example as a whole, then the rules it rests on. ValidateADUser
+    /// The setup action: its example as a whole, then the rules it rests on. ValidateADUser
     /// runs only in the example's process: now and then a race in the threads of Mono's LDAP
     /// client (Novell.Directory.Ldap) crashes the process that uses it. A run of the example that
     /// dies of that is tried once more.

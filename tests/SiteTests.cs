@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>The admin area's frame, the error page and the page-not-found page (W10 to W12).</summary>
+    /// <summary>The admin area's frame, the error page and the page-not-found page.</summary>
     [Collection("Site")]
     public class SiteTests
     {

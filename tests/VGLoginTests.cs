@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>Signing in with VGLogin on AccessDenied.aspx (W13), its saved logons and its cookie rules.</summary>
+    /// <summary>Signing in with VGLogin on AccessDenied.aspx, its saved logons and its cookie rules.</summary>
     [Collection("Site")]
     public class VGLoginTests
     {
