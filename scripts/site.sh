@@ -1,10 +1,10 @@
 #!/bin/bash
 # Starts and stops the web portal on 127.0.0.1:${PORT:-8080}: Mono's fastcgi-mono-server4 runs
-# the site (002_WebPortal/src) behind nginx. Usage: scripts/site.sh start|stop|fetch_jquery
+# the site (WebPortal/src) behind nginx. Usage: scripts/site.sh start|stop|fetch_jquery
 # With VG_REPOSITORY set, the site uses that repository file instead of App_Data/Repository.xml.
 set -e
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
-SITE=$ROOT/002_WebPortal/src
+SITE=$ROOT/WebPortal/src
 PORT=${PORT:-8080}
 RUN=$ROOT/.run/$PORT
 
@@ -19,7 +19,7 @@ fetch_jquery() {
 }
 
 start() {
-    [ -f "$SITE/bin/WebPortal.dll" ] || (cd "$ROOT" && dotnet build 002_WebPortal/WebPortal.csproj)
+    [ -f "$SITE/bin/WebPortal.dll" ] || (cd "$ROOT" && dotnet build WebPortal/WebPortal.csproj)
     fetch_jquery
     if [ -z "$VG_REPOSITORY" ] && [ ! -f "$SITE/App_Data/Repository.xml" ]; then
         mkdir -p "$SITE/App_Data"

@@ -2,7 +2,7 @@
 # Builds every part and runs the tests under Mono: scripts/test.sh [xunit.console options]
 set -e
 cd "$(dirname "$0")/.."
-dotnet build 002_WebPortal/WebPortal.csproj
+dotnet build WebPortal/WebPortal.csproj
 scripts/site.sh fetch_jquery
 dotnet build tests/Security.Tests.csproj
 for project in examples/*/*.csproj; do dotnet build "$project"; done

@@ -87,7 +87,7 @@ namespace Security.Tests
         [Fact]
         public void UserInterface_CustomIsStoredAndShownThenDefaultRestoresIt()
         {
-            string clientCss = Path.Combine(SiteFixture.Root, "002_WebPortal/src/Styles/ClientCSS.css");
+            string clientCss = Path.Combine(SiteFixture.Root, "WebPortal/src/Styles/ClientCSS.css");
             Browser browser = Open("ManageUserInterface.aspx");
 
             browser.Post(Logo("logo.png", 120, 40), Radio(browser, "rdbCustom"), "rdbCustom", "txtCompanyName", "Company X", "txtCompanyURL", "http://company.test/",

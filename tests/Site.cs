@@ -154,7 +154,7 @@ namespace Security.Tests
         /// <summary>A text of ControlResource.resx, as the site shows it.</summary>
         public static string Resource(string key)
         {
-            return System.Xml.Linq.XDocument.Load(Path.Combine(SiteFixture.Root, "002_WebPortal/src/App_GlobalResources/ControlResource.resx")).Root.Elements("data").First(d => (string)d.Attribute("name") == key).Element("value").Value;
+            return System.Xml.Linq.XDocument.Load(Path.Combine(SiteFixture.Root, "WebPortal/src/App_GlobalResources/ControlResource.resx")).Root.Elements("data").First(d => (string)d.Attribute("name") == key).Element("value").Value;
         }
 
         /// <summary>The full form name of a control, from its ID.</summary>
