@@ -239,8 +239,8 @@ namespace VGWebPortalSetupAction
                     // The user name is escaped before it goes into the filter, so characters such
                     // as '*' or '(' in it cannot widen or break the sAMAccountName match.
                     searcher.Filter = "(sAMAccountName=" + EscapeLdapFilterValue(userName) + ")";
-                    SearchResult leRes = searcher.FindOne();
-                    if (leRes != null)
+                    SearchResult searchResult = searcher.FindOne();
+                    if (searchResult != null)
                     {
                         validationResult = true;
                     }

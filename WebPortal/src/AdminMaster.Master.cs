@@ -92,12 +92,10 @@ public class AdminMasterPage : System.Web.UI.MasterPage
     private void AddScript(string src)
     {
         HtmlGenericControl genericControl = new HtmlGenericControl();
-        {
-            genericControl.TagName = "script";
-            genericControl.Attributes.Add("type", "text/javascript");
-            genericControl.Attributes.Add("language", "javascript");
-            genericControl.Attributes.Add("src", src);
-        }
+        genericControl.TagName = "script";
+        genericControl.Attributes.Add("type", "text/javascript");
+        genericControl.Attributes.Add("language", "javascript");
+        genericControl.Attributes.Add("src", src);
 
         this.Page.Header.Controls.Add(genericControl);
     }

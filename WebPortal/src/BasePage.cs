@@ -24,7 +24,7 @@ public class BasePage : System.Web.UI.Page
 
             if (Request.QueryString[ConstantContainer.QS_Language] != null)
             {
-                strLanguage = Request.QueryString[ConstantContainer.QS_Language].ToString();
+                strLanguage = Request.QueryString[ConstantContainer.QS_Language];
             }
             return strLanguage;
         }
@@ -42,7 +42,7 @@ public class BasePage : System.Web.UI.Page
             // decoding or checks.
             if (Request.QueryString[ConstantContainer.QS_Reply] != null)
             {
-                strValue = Request.QueryString[ConstantContainer.QS_Reply].ToString();
+                strValue = Request.QueryString[ConstantContainer.QS_Reply];
             }
             return strValue;
         }
@@ -61,7 +61,7 @@ public class BasePage : System.Web.UI.Page
             // Null when the "appId" parameter is absent.
             if (Request.QueryString[ConstantContainer.QS_AppId] != null)
             {
-                strValue = Request.QueryString[ConstantContainer.QS_AppId].ToString();
+                strValue = Request.QueryString[ConstantContainer.QS_AppId];
             }
             return strValue;
     }

@@ -58,7 +58,7 @@ public  class CommonShared
         // FormatException.
         if (ConfigurationManager.AppSettings[ConstantContainer.WebPortalId] != null)
         {
-            webPortalId = new Guid(ConfigurationManager.AppSettings[ConstantContainer.WebPortalId].ToString());
+            webPortalId = new Guid(ConfigurationManager.AppSettings[ConstantContainer.WebPortalId]);
     }
         return webPortalId;
 }
@@ -74,7 +74,7 @@ public  class CommonShared
         // Same rules as GetWebPortalId: missing gives Guid.Empty, malformed throws.
         if (ConfigurationManager.AppSettings[ConstantContainer.WebPortalUserInterfaceId] != null)
         {
-            webPortalId = new Guid(ConfigurationManager.AppSettings[ConstantContainer.WebPortalUserInterfaceId].ToString());
+            webPortalId = new Guid(ConfigurationManager.AppSettings[ConstantContainer.WebPortalUserInterfaceId]);
         }
         return webPortalId;
     }

@@ -245,20 +245,20 @@ public class Admin_ManageUserInterface : BasePage, iPage
         strCss = sr.ReadToEnd();
         sr.Close();
         sr.Dispose();
-        Regex MyReg = new Regex(ConstantContainer.BUTTONBACKGROUNDTEXTCOLOR);
-        Match myMatch = MyReg.Match(strCss);
+        Regex ColorButtonReg = new Regex(ConstantContainer.BUTTONBACKGROUNDTEXTCOLOR);
+        Match myMatch = ColorButtonReg.Match(strCss);
         if (myMatch.Success)
         {
             strRegEx = myMatch.Value;
-            Regex b1= new Regex("background-color:\\s*#\\w{3,6}");
-            myMatch = b1.Match(strRegEx);
+            Regex BackgroundColorReg = new Regex("background-color:\\s*#\\w{3,6}");
+            myMatch = BackgroundColorReg.Match(strRegEx);
             if(myMatch.Success)
             {
                 div1stylecolor.InnerText = hdndiv1stylecolor.Value = myMatch.Value.Remove(0, myMatch.Value.IndexOf("#"));
                 div1stylefillcolor.Attributes.Add("style", "background-color:" + div1stylecolor.InnerText);
             }
-            Regex b2 = new Regex("(?<=\\s)color:\\s*#\\w{3,6}");
-            myMatch = b2.Match(strRegEx);
+            Regex TextColorReg = new Regex("(?<=\\s)color:\\s*#\\w{3,6}");
+            myMatch = TextColorReg.Match(strRegEx);
             if (myMatch.Success)
             {
                 div2stylecolor.InnerText = hdndiv2stylecolor.Value = myMatch.Value.Remove(0, myMatch.Value.IndexOf("#"));
@@ -270,15 +270,15 @@ public class Admin_ManageUserInterface : BasePage, iPage
         if (myMatch.Success)
         {
             strRegEx = myMatch.Value;
-            Regex b1 = new Regex("color:\\s*#\\w{3,6}");
-            myMatch = b1.Match(strRegEx);
+            Regex TextColorReg = new Regex("color:\\s*#\\w{3,6}");
+            myMatch = TextColorReg.Match(strRegEx);
             if (myMatch.Success)
             {
                 div3stylecolor.InnerText = hdndiv3stylecolor.Value = myMatch.Value.Remove(0, myMatch.Value.IndexOf("#"));
                 div3stylefillcolor.Attributes.Add("style", "background-color:" + div3stylecolor.InnerText);
             }
-            Regex b2 = new Regex("font-family:.{0,100}");
-            myMatch = b2.Match(strRegEx);
+            Regex FontNameReg = new Regex("font-family:.{0,100}");
+            myMatch = FontNameReg.Match(strRegEx);
             if (myMatch.Success)
             {
                 string fontName = myMatch.Value.Remove(0, myMatch.Value.IndexOf(":") + 1).Trim();
@@ -305,8 +305,8 @@ public class Admin_ManageUserInterface : BasePage, iPage
         {
             strRegEx = myMatch.Value;
 
-            Regex b1 = new Regex("border-bottom:\\s*.*#\\w{3,6}");
-            myMatch = b1.Match(strRegEx);
+            Regex BorderColorReg = new Regex("border-bottom:\\s*.*#\\w{3,6}");
+            myMatch = BorderColorReg.Match(strRegEx);
             if (myMatch.Success)
             {
                 div4stylecolor.InnerText = hdndiv4stylecolor.Value = myMatch.Value.Remove(0, myMatch.Value.IndexOf("#"));
@@ -319,8 +319,8 @@ public class Admin_ManageUserInterface : BasePage, iPage
         if (myMatch.Success)
         {
             strRegEx = myMatch.Value;
-            Regex b1 = new Regex("color:\\s*#\\w{3,6}");
-            myMatch = b1.Match(strRegEx);
+            Regex TextColorReg = new Regex("color:\\s*#\\w{3,6}");
+            myMatch = TextColorReg.Match(strRegEx);
             if (myMatch.Success)
             {
                 div5stylecolor.InnerText = hdndiv5stylecolor.Value = myMatch.Value.Remove(0, myMatch.Value.IndexOf("#"));
@@ -377,8 +377,8 @@ public class Admin_ManageUserInterface : BasePage, iPage
 
         strRegEx = ConstantContainer.BUTTONBACKGROUNDTEXTCOLOR;
         original = strReplaced == null ? original : strReplaced;
-        Regex MyReg = new Regex(strRegEx);
-        if (MyReg.Match(original).Success)
+        Regex ColorButtonReg = new Regex(strRegEx);
+        if (ColorButtonReg.Match(original).Success)
         {
             div1stylecolor.InnerText = hdndiv1stylecolor.Value;
             div1stylefillcolor.Attributes.Add("style", "background-color:" + hdndiv1stylecolor.Value);
@@ -394,8 +394,8 @@ public class Admin_ManageUserInterface : BasePage, iPage
 
         strRegEx = ConstantContainer.PAGETEXTCOLORFONTNAME;
         original = strReplaced == null ? original : strReplaced;
-        Regex MyReg1 = new Regex(strRegEx);
-        if (MyReg1.Match(original).Success)
+        Regex ColorPageReg = new Regex(strRegEx);
+        if (ColorPageReg.Match(original).Success)
         {
             div3stylecolor.InnerText = hdndiv3stylecolor.Value;
             div3stylefillcolor.Attributes.Add("style", "background-color:" + hdndiv3stylecolor.Value);
@@ -407,8 +407,8 @@ public class Admin_ManageUserInterface : BasePage, iPage
 
         strRegEx = ConstantContainer.TITLESTRIPCOLOR;
         original = strReplaced == null ? original : strReplaced;
-        Regex MyReg2 = new Regex(strRegEx);
-        if (MyReg2.Match(original).Success)
+        Regex ColorTitleStripReg = new Regex(strRegEx);
+        if (ColorTitleStripReg.Match(original).Success)
         {
             div4stylecolor.InnerText = hdndiv4stylecolor.Value;
             div4stylefillcolor.Attributes.Add("style", "background-color:" + hdndiv4stylecolor.Value);
@@ -420,8 +420,8 @@ public class Admin_ManageUserInterface : BasePage, iPage
 
         strRegEx = ConstantContainer.TITLETEXTCOLOR;
         original = strReplaced == null ? original : strReplaced;
-        Regex MyReg3 = new Regex(strRegEx);
-        if (MyReg3.Match(original).Success)
+        Regex ColorTitleTextReg = new Regex(strRegEx);
+        if (ColorTitleTextReg.Match(original).Success)
         {
             div5stylecolor.InnerText = hdndiv5stylecolor.Value;
             div5stylefillcolor.Attributes.Add("style", "background-color:" + hdndiv5stylecolor.Value);

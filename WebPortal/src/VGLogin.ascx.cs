@@ -570,8 +570,7 @@ public partial class UserControls_VGLogin : System.Web.UI.UserControl
                     lblUser.CssClass = "username";
                 }
 
-                Panel panel = null;
-                panel = (Panel)ucControl.FindControl("pnlMain");
+                Panel panel = (Panel)ucControl.FindControl("pnlMain");
                 if (panel != null)
                     panel.ID = panel.ID + strCount;
                 panel = (Panel)ucControl.FindControl("pnlTop");

@@ -92,11 +92,11 @@ public class Admin_Default : BasePage, iPage
 
             string uId = null;
 
-            // The existing cookie value is read by a literal name and written back with the chosen
-            // lifetime, so a change to the days applies to this browser at once.
-            if (Request.Cookies["userlogons"] != null)
+            // The existing cookie value is read and written back with the chosen lifetime, so a
+            // change to the days applies to this browser at once.
+            if (Request.Cookies[ConstantContainer.UserLogons] != null)
             {
-                uId = Request.Cookies["userlogons"].Value;
+                uId = Request.Cookies[ConstantContainer.UserLogons].Value;
             }
             // With "0" chosen, the lifetime passed is 0, which the list shows as "Always".
             CommonShared.WriteCookie(ConstantContainer.UserLogons, uId, Convert.ToInt16(ddlNumberOfDays.SelectedValue));

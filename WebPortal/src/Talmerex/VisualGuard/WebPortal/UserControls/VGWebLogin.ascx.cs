@@ -320,14 +320,14 @@ namespace Talmerex.VisualGuard.WebPortal.UserControls
                         int hlIndex = Request.Url.Query.StartsWith("?hl") ? 0 : Request.Url.Query.IndexOf("&hl");
                         if (hlIndex >= 0)
                         {
-                            string query1 = Request.Url.Query.Substring(0, hlIndex);
-                            string query2 = Request.Url.Query.Substring(hlIndex);
-                            if (query2.Length > 0)
+                            string oldParam = Request.Url.Query.Substring(0, hlIndex);
+                            string newParam = Request.Url.Query.Substring(hlIndex);
+                            if (newParam.Length > 0)
                             {
-                                int nextIndex = query2.IndexOf('&', 1);
-                                query2 = query2.Substring(0, 1) + "hl=" + hl + (nextIndex > 0 ? query2.Substring(nextIndex) : string.Empty);
+                                int nextIndex = newParam.IndexOf('&', 1);
+                                newParam = newParam.Substring(0, 1) + "hl=" + hl + (nextIndex > 0 ? newParam.Substring(nextIndex) : string.Empty);
                             }
-                            redirectUrl += query1 + query2;
+                            redirectUrl += oldParam + newParam;
                         }
                         else
                         {
@@ -421,10 +421,10 @@ namespace Talmerex.VisualGuard.WebPortal.UserControls
             pnlFirstLogon.Visible = IsChangePassword;
             pnlMessage.Visible = false;           
 
-            if (IsUserLoggedIn == true)
+            if (IsUserLoggedIn)
             {
                 pnlLanguageContainer.Controls.Clear();
-                if (IsChangePassword == true)
+                if (IsChangePassword)
                 {
                     lblLogin.Text = ControlResource.ChangePassword;
                     txtOldPassword.Focus();
@@ -462,11 +462,11 @@ namespace Talmerex.VisualGuard.WebPortal.UserControls
             switch (status)
             {
                 case MessageStatus.Error:
-                    pnlMessage.CssClass = "error-box";
+                    pnlMessage.CssClass = ConstantContainer.ERROR_CSS;
                     break;
 
                 case MessageStatus.Success:
-                    pnlMessage.CssClass = "success-box";
+                    pnlMessage.CssClass = ConstantContainer.SUCCESS_CSS;
                     break;
             }
         }
